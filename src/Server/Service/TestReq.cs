@@ -1,0 +1,11 @@
+using Server.System;
+
+namespace Server.Service;
+
+public class AwakeTestReq : Req
+{
+    public override bool IsReceivedAllField()
+    {
+        return true;
+    }
+}

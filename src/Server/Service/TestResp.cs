@@ -1,0 +1,8 @@
+using Server.System;
+
+namespace Server.Service;
+
+public class AwakeTestResp : Resp
+{
+
+}
