@@ -1,7 +1,6 @@
 using Npgsql;
 using Newtonsoft.Json;
 using Server.System;
-using Baseball;
 using System.Text;
 using NLog;
 namespace Server.Git

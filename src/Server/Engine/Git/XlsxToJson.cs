@@ -1,4 +1,3 @@
-using Baseball;
 using Newtonsoft.Json;
 using NLog;
 using Server.System;

@@ -1,0 +1,6 @@
+namespace Server.System;
+
+public abstract class Req
+{
+    public abstract bool IsReceivedAllField();
+}

@@ -1,0 +1,71 @@
+using Microsoft.AspNetCore.Mvc.Testing;
+using Newtonsoft.Json.Linq;
+using Npgsql;
+using Server.System;
+using Xunit;
+
+namespace Server.Tests;
+
+public class SystemTests : ServerTest
+{
+    public SystemTests(WebApplicationFactory<Program> factory) : base(factory)
+    {
+    }
+
+    [Fact]
+    public void StartServesAwakeTest()
+    {
+        Assert.Equal(200, (int)Post(0, "{}")["status"]!);
+    }
+
+    [Fact]
+    public void DispatchAnswersErrors()
+    {
+        Assert.Equal(404, (int)Post(999, "{}")["status"]!);
+        Assert.Equal(501, (int)Post(202, "{\"uuid\":\"\"}")["status"]!);
+        Assert.Equal(501, (int)Post(0, "null")["status"]!);
+        Assert.Equal(500, (int)Post(0, "{")["status"]!);
+    }
+
+    [Fact]
+    public void DownlodeSendsDataOnlyToOtherVersion()
+    {
+        var current = Post(100, new { version = ProtocolProcessor.version });
+        Assert.Equal("", (string)current["data"]!);
+
+        var old = Post(100, new { version = "old" });
+        Assert.Equal(ProtocolProcessor.version, (string)old["version"]!);
+        Assert.Equal(RemoteFile("excel.json"), Decompress((string)old["data"]!));
+    }
+
+    [Fact]
+    public void ExcelPatchSplitsServerAndClientSheets()
+    {
+        // 클라이언트 JSON: client, all 시트에서 server 열을 뺀 것
+        var json = JObject.Parse(RemoteFile("excel.json"));
+        Assert.Equal(new[] { "Equipment", "Text" }, json.Properties().Select(p => p.Name));
+        Assert.Equal("{\"index\":4,\"part\":5,\"name\":\"Bat\"}", json["Equipment"]!["4"]!.ToString(Newtonsoft.Json.Formatting.None));
+        Assert.Equal("홈런", (string)json["Text"]!["1"]!["ko"]!);
+        Assert.Equal(json.ToString(), JObject.Parse(Decompress(ProtocolProcessor.cryptoData)).ToString());
+        Assert.Equal("1.0.0", ProtocolProcessor.version);
+        Assert.Equal(5, Statics.equipmentExcel.getEquipmentData(4).part);
+
+        // excel 스키마: server, all 시트에서 client 열을 뺀 것
+        using var connection = new NpgsqlConnection(Statics.EXCEL_SQL_URL);
+        connection.Open();
+        string Query(string sql) => new NpgsqlCommand(sql, connection).ExecuteScalar()!.ToString()!;
+        Assert.Equal("equipment,stadium", Query("SELECT string_agg(table_name, ',' ORDER BY table_name) FROM information_schema.tables WHERE table_schema = 'excel'"));
+        Assert.Equal("index,part,price", Query("SELECT string_agg(column_name, ',' ORDER BY ordinal_position) FROM information_schema.columns WHERE table_schema = 'excel' AND table_name = 'equipment'"));
+        Assert.Equal("300", Query("SELECT price FROM excel.equipment WHERE index = 4"));
+        Assert.Equal("2", Query("SELECT count(*) FROM excel.stadium"));
+        Assert.Equal("Sajik 25000 f 0.75 2026-04-01 18:30:00", Query("SELECT concat_ws(' ', name, capacity, is_open, ratio, open_time) FROM excel.stadium WHERE index = 2"));
+    }
+
+    [Fact]
+    public async Task RoulettePageAndResult()
+    {
+        Assert.Contains("Spin the Roulette!", await client.GetStringAsync("/spin"));
+        var form = new FormUrlEncodedContent(new Dictionary<string, string> { { "selectedText", "Bat" } });
+        Assert.Equal("The roulette landed on: Bat!", await (await client.PostAsync("/spin/random", form)).Content.ReadAsStringAsync());
+    }
+}
