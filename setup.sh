@@ -14,7 +14,7 @@ until runuser -u postgres -- pg_isready -q; do sleep 1; done
 sql() { runuser -u postgres -- psql -v ON_ERROR_STOP=1 -qtAc "$1"; }
 [ -n "$(sql "SELECT 1 FROM pg_roles WHERE rolname = 'manager'")" ] || sql "CREATE ROLE manager LOGIN PASSWORD 'manager'"
 [ -n "$(sql "SELECT 1 FROM pg_database WHERE datname = 'baseball'")" ] || sql "CREATE DATABASE baseball OWNER manager"
-PGPASSWORD=manager psql -h 127.0.0.1 -U manager -d baseball -v ON_ERROR_STOP=1 -q -f src/Server/schema.sql
+PGPASSWORD=manager PGOPTIONS="-c client_min_messages=warning" psql -h 127.0.0.1 -U manager -d baseball -v ON_ERROR_STOP=1 -q -f src/Server/schema.sql
 
 git config --global user.name >/dev/null || git config --global user.name "Back end"
 git config --global user.email >/dev/null || git config --global user.email "backend@localhost"
