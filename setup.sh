@@ -24,7 +24,7 @@ git config --global user.email >/dev/null || git config --global user.email "bac
 work=$(mktemp -d)
 git clone -q "$remote" "$work" 2>/dev/null
 git -C "$work" checkout -q -B main
-cp stubs/excel/*.xlsx "$work/"
+cp -r stubs/excel/. "$work/"
 git -C "$work" add -A
 git -C "$work" diff --cached --quiet || git -C "$work" commit -qm "sample workbook"
 git -C "$work" push -q origin main

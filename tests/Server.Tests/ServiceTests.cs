@@ -57,10 +57,12 @@ public class ServiceTests : ServerTest
 
         // 무료 캐시 먼저 사용
         var cost = int.Parse(Statics.dynamicDataSQL.SelectName("nicknameCash").value);
-        var user = Statics.userSQL.SelectUuid(uuid);
+        // 다른 곳 (결제 등) 에서 충전된 캐시
+        var sql = new UserSQL();
+        var user = sql.SelectUuid(uuid);
         user.free_cash = cost - 10;
         user.pay_cash = 30;
-        Statics.userSQL.SaveChanges();
+        sql.SaveChanges();
         var second = Post(202, new { uuid, newNickname = "Second" });
         Assert.Equal("Second", (string)second["nickname"]!);
         Assert.Equal(20, (int)second["cash"]!);
@@ -95,9 +97,15 @@ public class ServiceTests : ServerTest
         var off = Post(200, Equip(items[1], false));
         Assert.Equal(0, (long)off["equipment"]!["equip_unit"]!);
 
+        // 다른 유닛이 장착 중인 장비는 그 유닛에서 빠진다
+        var otherId = (long)login["deck_unit"]![1]!["id"]!;
+        Post(200, new { uuid, unit_id = otherId, equipment_id = items[2].id, is_equipment = true });
+
         var unit = new DeckUnitInfoSQL().SelectItem(userId, unitId)!;
-        Assert.Equal((0L, items[2].id), (unit.equip0_id, unit.equip5_id));
-        Assert.Equal(new[] { 0L, 0L, unitId }, new EquipmentSQL().SelectUid(userId).Select(e => e.equip_unit));
+        Assert.Equal((0L, 0L), (unit.equip0_id, unit.equip5_id));
+        var other = new DeckUnitInfoSQL().SelectItem(userId, otherId)!;
+        Assert.Equal(items[2].id, other.equip5_id);
+        Assert.Equal(new[] { 0L, 0L, otherId }, new EquipmentSQL().SelectUid(userId).Select(e => e.equip_unit));
 
         Assert.Equal(900, (int)Post(200, new { uuid, unit_id = unitId, equipment_id = -1, is_equipment = true })["status"]!);
     }

@@ -1,6 +1,7 @@
 using Microsoft.AspNetCore.Mvc.Testing;
 using Newtonsoft.Json.Linq;
 using Npgsql;
+using Server.Git;
 using Server.System;
 using Xunit;
 
@@ -54,11 +55,41 @@ public class SystemTests : ServerTest
         using var connection = new NpgsqlConnection(Statics.EXCEL_SQL_URL);
         connection.Open();
         string Query(string sql) => new NpgsqlCommand(sql, connection).ExecuteScalar()!.ToString()!;
-        Assert.Equal("equipment,stadium", Query("SELECT string_agg(table_name, ',' ORDER BY table_name) FROM information_schema.tables WHERE table_schema = 'excel'"));
+        Assert.Equal("equipment,event,stadium", Query("SELECT string_agg(table_name, ',' ORDER BY table_name) FROM information_schema.tables WHERE table_schema = 'excel'"));
         Assert.Equal("index,part,price", Query("SELECT string_agg(column_name, ',' ORDER BY ordinal_position) FROM information_schema.columns WHERE table_schema = 'excel' AND table_name = 'equipment'"));
         Assert.Equal("300", Query("SELECT price FROM excel.equipment WHERE index = 4"));
-        Assert.Equal("2", Query("SELECT count(*) FROM excel.stadium"));
+        Assert.Equal("3", Query("SELECT count(*) FROM excel.stadium"));
         Assert.Equal("Sajik 25000 f 0.75 2026-04-01 18:30:00", Query("SELECT concat_ws(' ', name, capacity, is_open, ratio, open_time) FROM excel.stadium WHERE index = 2"));
+        // 빈 칸은 NULL, 데이터 행이 없는 시트는 빈 테이블
+        Assert.Equal("Gocheok", Query("SELECT concat_ws(' ', name, capacity, is_open, ratio, open_time) FROM excel.stadium WHERE index = 3"));
+        Assert.Equal("0", Query("SELECT count(*) FROM excel.event"));
+    }
+
+    [Fact]
+    public void ExcelPatchKeepsOrRebuildsTables()
+    {
+        using var connection = new NpgsqlConnection(Statics.EXCEL_SQL_URL);
+        connection.Open();
+        string Query(string sql) => new NpgsqlCommand(sql, connection).ExecuteScalar()!.ToString()!;
+
+        // 첫 배포: excel 스키마가 없어도 만든다
+        new NpgsqlCommand("DROP SCHEMA excel CASCADE", connection).ExecuteNonQuery();
+        new XlsxToJson().Init();
+        Assert.Equal("4", Query("SELECT count(*) FROM excel.equipment"));
+
+        // SQL 오류면 실패를 알리고 기존 테이블은 그대로
+        var broken = new Sheet("Broken", new List<string> { "index", "count" }, new List<string> { "server", "server" }, new List<string> { "long", "int" },
+            new Dictionary<long, Dictionary<string, object>> { { 1, new Dictionary<string, object> { { "index", 1 }, { "count", "many" } } } });
+        Assert.False(new ExcelSQL(new List<Sheet> { broken }).DataUpdate());
+        Assert.Equal("4", Query("SELECT count(*) FROM excel.equipment"));
+
+        // 워크북을 못 읽어도 초기화는 끝난다
+        new FailedScript().Init();
+    }
+
+    private class FailedScript : AbstractGit
+    {
+        public override string ChangeScript() => "";
     }
 
     [Fact]

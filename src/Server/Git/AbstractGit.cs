@@ -19,7 +19,7 @@ public abstract class AbstractGit
     }
 
     public bool isRestart;
-    public List<Sheet> sheets = null!;
+    public List<Sheet> sheets = new List<Sheet>();
 
     
     /// <summary>

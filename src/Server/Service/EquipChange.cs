@@ -28,6 +28,19 @@ public class EquipChange : AbstractService
         var item = Statics.equipmentExcel.getEquipmentData(equipment.equipment_data_id);
 
         if(req!.is_equipment){
+            // 다른 유닛이 장착 중이면 그 유닛의 슬롯을 비운다
+            if(equipment.equip_unit != 0 && equipment.equip_unit != deckUnitInfo.id){
+                var beforeUnit = Statics.deckUnitInfoSQL.SelectItem(data.id, equipment.equip_unit)!;
+                switch(item.part){
+                    case 0: beforeUnit.equip0_id = 0; break;
+                    case 1: beforeUnit.equip1_id = 0; break;
+                    case 2: beforeUnit.equip2_id = 0; break;
+                    case 3: beforeUnit.equip3_id = 0; break;
+                    case 4: beforeUnit.equip4_id = 0; break;
+                    case 5: beforeUnit.equip5_id = 0; break;
+                }
+                Statics.deckUnitInfoSQL.Update(beforeUnit);
+            }
             switch(item.part){
                 case 0:
                     if(deckUnitInfo.equip0_id != 0){

@@ -16,20 +16,22 @@ namespace Server.Git
         {
             this.sheets = sheets;
         }
-        public void DataUpdate()
+        public bool DataUpdate()
         {
             using (NpgsqlConnection connection = new NpgsqlConnection(Statics.EXCEL_SQL_URL))
             {
                 try
                 {
                     connection.Open();
+                    // 실패하면 드롭까지 롤백
+                    NpgsqlTransaction transaction = connection.BeginTransaction();
                     StringBuilder query = new StringBuilder();
                     string createQeury = "CREATE TABLE excel.";
                     string insertQeury = "INSERT INTO excel.";
                     StringBuilder createTableQuery;
                     StringBuilder insertvarQuery = new StringBuilder();
                     // 스키마를 드롭
-                    ExecuteNonQuery(connection, "DROP SCHEMA excel CASCADE;CREATE SCHEMA excel AUTHORIZATION manager;");
+                    ExecuteNonQuery(connection, "DROP SCHEMA IF EXISTS excel CASCADE;CREATE SCHEMA excel AUTHORIZATION manager;");
 
 
                     query = new StringBuilder();
@@ -108,6 +110,8 @@ namespace Server.Git
                         bool first = true;
 
                         query.Append(createTableQuery.ToString());
+                        // 데이터 행이 없으면 테이블만 생성
+                        if (sheets[j].dicViewer.Count == 0) continue;
                         query.Append(insertQeury);
                         query.Append(QuoteIdentifier(sheets[j].name));
                         query.Append(insertvarQuery.ToString());
@@ -146,7 +150,7 @@ namespace Server.Git
                                     case "int":
                                     case "long":
                                         Console.WriteLine($"{row.Value[sheets[j].variable[i]]}");
-                                        query.Append($"'{row.Value[sheets[j].variable[i]]?.ToString().Replace("'", "''")}'");
+                                        query.Append(row.Value[sheets[j].variable[i]] == null ? "NULL" : $"'{row.Value[sheets[j].variable[i]].ToString()!.Replace("'", "''")}'");
 
                                         break;
                                     case "json":
@@ -156,7 +160,7 @@ namespace Server.Git
 
                                         break;
                                     case "time":
-                                        query.Append($"'{((DateTime)row.Value[sheets[j].variable[i]]).ToString("yyyy-MM-dd HH:mm:ss")}'");
+                                        query.Append(row.Value[sheets[j].variable[i]] == null ? "NULL" : $"'{((DateTime)row.Value[sheets[j].variable[i]]).ToString("yyyy-MM-dd HH:mm:ss")}'");
                                         break;
                                     default:
                                         logger.Error("unknown data value " + sheets[j].type[i]);
@@ -172,12 +176,15 @@ namespace Server.Git
 
                     }
                     ExecuteNonQuery(connection, query.ToString());
+                    transaction.Commit();
                 }
                 catch (Exception e)
                 {
                     logger.Error("Error: " + e.Message);
+                    return false;
                 }
             }
+            return true;
         }
 
         private static string QuoteIdentifier(string name)

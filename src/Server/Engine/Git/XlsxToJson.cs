@@ -11,6 +11,8 @@ namespace Server.Git
             List<string> fileList = GetFiles(repositoryPath, ".xlsx");
             Dictionary<string, Dictionary<long, Dictionary<string, object>>> dict = new Dictionary<string, Dictionary<long, Dictionary<string, object>>>();
             List<Sheet> sqlsheets = new List<Sheet>();
+            // 모든 파일의 시트
+            List<Sheet> totalSheets = new List<Sheet>();
             for (int j = 0; j < fileList.Count; j++)
             {
                 ExcelManager excelManager = new ExcelManager(fileList[j], "");
@@ -18,6 +20,7 @@ namespace Server.Git
                 {
 
                     sheets = excelManager.sheets;
+                    totalSheets.AddRange(sheets);
                     for (int i = 0; i < sheets.Count; i++)
                     {
                         switch(sheets[i].dataEnum[0])
@@ -67,10 +70,14 @@ namespace Server.Git
                 }
 
             }
+            sheets = totalSheets;
             if (sheets!=null&&sqlsheets.Count != 0)
             {
                 ExcelSQL sql = new ExcelSQL(sqlsheets);
-                sql.DataUpdate();
+                if (!sql.DataUpdate())
+                {
+                    return "";
+                }
             }
 
 

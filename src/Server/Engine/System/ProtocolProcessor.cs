@@ -52,5 +52,14 @@ public class ProtocolProcessor
             logger.Error(e);
             return new Resp { status = (int)Error.unknown }.ToJson();
         }
+        finally
+        {
+            // 저장하지 않은 변경과 오래된 값이 다음 요청에 남지 않도록 추적을 비운다
+            Statics.userSQL.ChangeTracker.Clear();
+            Statics.equipmentrSQL.ChangeTracker.Clear();
+            Statics.deckUnitInfoSQL.ChangeTracker.Clear();
+            Statics.deckInfoSQL.ChangeTracker.Clear();
+            Statics.dynamicDataSQL.ChangeTracker.Clear();
+        }
     }
 }
