@@ -1,5 +1,3 @@
-using System.Reflection.PortableExecutable;
-
 namespace Server.System
 {
     public enum Error
