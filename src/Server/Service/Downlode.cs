@@ -27,7 +27,7 @@ public class Downlode : AbstractService
 
         resp.data = data;
         resp.version = ProtocolProcessor.version;
-        resp.status = 200;
+        resp.status = (int)Error.success;
 
         return resp.ToJson();
     }

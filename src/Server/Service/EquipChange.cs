@@ -137,7 +137,7 @@ public class EquipChange : AbstractService
     {
         SaveSQL();
         EquipChangeResp resp = new EquipChangeResp();
-        resp.status = 200;
+        resp.status = (int)Error.success;
         resp.equipment = equipment;
         resp.deck_unit_info = deck_unit_info;
         resp.change_equipment = change_equipment;

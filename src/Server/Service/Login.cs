@@ -139,7 +139,7 @@ public class Login : AbstractService
         resp.deck_unit = deck_unit;
         resp.deck_info = deck_info;
         resp.equipment = equipment;
-        resp.status = 200;
+        resp.status = (int)Error.success;
 
         return resp.ToJson();
     }

@@ -64,7 +64,7 @@ public class NicknameChange : AbstractService
     private string makeResp(Server.SQL.User user)
     {
         NicknameChangeResp resp = new NicknameChangeResp();
-        resp.status = 200;
+        resp.status = (int)Error.success;
         resp.nickname = user.nickname;
         resp.cash = (ulong)(user.free_cash + user.pay_cash);
         return resp.ToJson();

@@ -18,7 +18,7 @@ public class AwakeTest : AbstractService
     private string makeResp()
     {
         AwakeTestResp resp = new AwakeTestResp();
-        resp.status = 200;
+        resp.status = (int)Error.success;
         return resp.ToJson();
     }
 }
